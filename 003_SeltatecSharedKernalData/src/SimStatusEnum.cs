@@ -20,6 +20,8 @@ namespace Seltatec.SharedKernal.Data
         [Display(ResourceType = typeof(SimCardMessages), Name = "StatusThreeMonthsSuspended")]
         ThreeMonthsSuspended = 3,
         [Display(ResourceType = typeof(SimCardMessages), Name = "StatusCanceled")]
-        Canceled = 4
+        Canceled = 4,
+        [Display(ResourceType = typeof(SimCardMessages), Name = "StatusNew")]
+        New = 5
     }
 }
