@@ -51,7 +51,10 @@ namespace NordeVik.Controllers
         public async Task<ActionResult> Create(SIMCardViewModel model)
         {
             if (!ModelState.IsValid)
+            {
+                ViewBag.Plans = await GetPlans();
                 return View(model);
+            }
             try
             {
                 model.SimStatus = SimStatusEnum.New;
@@ -81,7 +84,10 @@ namespace NordeVik.Controllers
         public async Task<ActionResult> Edit(int id, SIMCardViewModel model)
         {
             if (!ModelState.IsValid)
+            {
+                ViewBag.Plans = await GetPlans();
                 return View(model);
+            }
             try
             {
                 await _simCardService.EditAsync(id, model.ToEntity());
