@@ -50,6 +50,7 @@ namespace NordeVik.Controllers
         {
             if (!ModelState.IsValid)
             {
+                ViewBag.SimCards = await GetFreeSimCardsAsync();
                 return View(model);
             }
 
@@ -80,6 +81,7 @@ namespace NordeVik.Controllers
         {
             if (!ModelState.IsValid)
             {
+                ViewBag.SimCards = await GetFreeSimCardsAsync();
                 return View(model);
             }
             try

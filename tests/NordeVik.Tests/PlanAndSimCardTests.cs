@@ -10,18 +10,6 @@ namespace NordeVik.Tests
 {
     public class PlanAndSimCardTests
     {
-        private static async Task AddPlan(HttpClient client, string name, string amount)
-        {
-            var response = await TestApp.PostForm(client, "/Plan/Create", new() { ["Name"] = name, ["Amount"] = amount });
-            Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
-        }
-
-        private static async Task AddSimCard(HttpClient client, string number, int planId)
-        {
-            var response = await TestApp.PostForm(client, "/SimCard/Create", new() { ["Number"] = number, ["PlanId"] = planId.ToString() });
-            Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
-        }
-
         /// <summary>
         /// The SIM numbers in a SIM card list, in the order shown.
         /// </summary>
@@ -36,7 +24,7 @@ namespace NordeVik.Tests
         {
             using var app = new TestApp();
             var client = app.NewClient();
-            await AddPlan(client, "أساسية", "50");
+            await TestApp.AddPlan(client, "أساسية", "50");
             Assert.Contains("<td>أساسية</td>", await TestApp.GetPage(client, "/Plan"));
 
             var refused = await TestApp.PostForm(client, "/Plan/Create", new() { ["Name"] = "", ["Amount"] = "20" });
@@ -62,8 +50,8 @@ namespace NordeVik.Tests
         {
             using var app = new TestApp();
             var client = app.NewClient();
-            await AddPlan(client, "أساسية", "50");
-            await AddSimCard(client, "0100", 1);
+            await TestApp.AddPlan(client, "أساسية", "50");
+            await TestApp.AddSimCard(client, "0100", 1);
             Assert.Matches(@"<td>0100</td>\s*<td>أساسية</td>\s*<td>جديد</td>", await TestApp.GetPage(client, "/SimCard"));
 
             var duplicate = await TestApp.PostForm(client, "/SimCard/Create", new() { ["Number"] = "0100", ["PlanId"] = "1" });
@@ -82,11 +70,11 @@ namespace NordeVik.Tests
         {
             using var app = new TestApp();
             var client = app.NewClient();
-            await AddPlan(client, "أساسية", "50");
-            await AddPlan(client, "ممتازة", "90");
-            await AddSimCard(client, "0100", 1);
-            await AddSimCard(client, "0200", 2);
-            await AddSimCard(client, "0300", 1);
+            await TestApp.AddPlan(client, "أساسية", "50");
+            await TestApp.AddPlan(client, "ممتازة", "90");
+            await TestApp.AddSimCard(client, "0100", 1);
+            await TestApp.AddSimCard(client, "0200", 2);
+            await TestApp.AddSimCard(client, "0300", 1);
             await TestApp.PostForm(client, "/SimCard/Edit/3", new() { ["Number"] = "0300", ["PlanId"] = "1", ["SimStatus"] = "1" });
 
             Assert.Equal(new[] { "0300", "0200", "0100" }, await ListedNumbers(client, "/SimCard?PlanId=0&SimStatus=0"));
@@ -107,9 +95,9 @@ namespace NordeVik.Tests
         {
             using var app = new TestApp();
             var client = app.NewClient();
-            await AddPlan(client, "أساسية", "50");
-            await AddPlan(client, "ممتازة", "90");
-            await AddSimCard(client, "0100", 1);
+            await TestApp.AddPlan(client, "أساسية", "50");
+            await TestApp.AddPlan(client, "ممتازة", "90");
+            await TestApp.AddSimCard(client, "0100", 1);
 
             var edited = await TestApp.PostForm(client, "/SimCard/Edit/1", new() { ["Number"] = "0199", ["PlanId"] = "2", ["SimStatus"] = "3" });
             Assert.Equal(HttpStatusCode.Redirect, edited.StatusCode);

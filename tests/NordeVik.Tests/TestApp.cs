@@ -53,6 +53,24 @@ namespace NordeVik.Tests
             return await client.PostAsync(url, new FormUrlEncodedContent(fields));
         }
 
+        public static async Task AddPlan(HttpClient client, string name, string amount)
+        {
+            var response = await PostForm(client, "/Plan/Create", new() { ["Name"] = name, ["Amount"] = amount });
+            Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+        }
+
+        public static async Task AddSimCard(HttpClient client, string number, int planId)
+        {
+            var response = await PostForm(client, "/SimCard/Create", new() { ["Number"] = number, ["PlanId"] = planId.ToString() });
+            Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+        }
+
+        public static async Task AddClient(HttpClient client, string name, string identityNo, int? simCardId)
+        {
+            var response = await PostForm(client, "/Client/Create", new() { ["Name"] = name, ["IdentityNo"] = identityNo, ["SimCardId"] = simCardId?.ToString() ?? "" });
+            Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+        }
+
         public static async Task<string> Body(HttpResponseMessage response)
         {
             return WebUtility.HtmlDecode(await response.Content.ReadAsStringAsync());
