@@ -1,7 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using Seltatec.Domain;
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
