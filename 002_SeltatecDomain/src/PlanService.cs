@@ -28,6 +28,8 @@ namespace Seltatec.Domain
         {
             // FindAsync returns null for an unknown id.
             var entity = await _dbContext.Plan.FindAsync(id);
+            if (entity == null)
+                return false;
             _dbContext.Plan.Remove(entity);
             return await _dbContext.SaveChangesAsync() > 0;
         }

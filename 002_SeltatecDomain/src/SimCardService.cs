@@ -28,6 +28,8 @@ namespace Seltatec.Domain
         {
             // FindAsync returns null for an unknown id.
             var entity = await _dbContext.SimCard.FindAsync(id);
+            if (entity == null)
+                return false;
             _dbContext.SimCard.Remove(entity);
             return await _dbContext.SaveChangesAsync() > 0;
         }

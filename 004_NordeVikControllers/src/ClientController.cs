@@ -71,6 +71,8 @@ namespace NordeVik.Controllers
         public async Task<ActionResult> Edit(int id)
         {
             var entity = await _clientService.FindAsync(id);
+            if (entity == null)
+                return NotFound();
             ViewBag.SimCards = await GetFreeSimCardsAsync();
             return View(entity.ToViewModel());
         }

@@ -78,6 +78,8 @@ namespace NordeVik.Controllers
                     return View("Index");
                 }
             }
+            if (client == null)
+                return NotFound();
          
             var vm = new InvoiceViewModel
             {

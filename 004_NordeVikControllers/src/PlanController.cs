@@ -44,7 +44,8 @@ namespace NordeVik.Controllers
             }
             catch
             {
-                return View();
+                ModelState.AddModelError("", "تعذر حفظ الخطة.");
+                return View(model);
             }
         }
 
@@ -52,6 +53,8 @@ namespace NordeVik.Controllers
         public async Task<ActionResult> Edit(int id)
         {
             var plan = await _planService.FindAsync(id);
+            if (plan == null)
+                return NotFound();
             return View(plan.ToViewModel());
         }
 
@@ -70,11 +73,14 @@ namespace NordeVik.Controllers
             }
             catch
             {
-                return View();
+                ModelState.AddModelError("", "تعذر حفظ الخطة.");
+                return View(model);
             }
         }
 
-        // GET: PlanController/Delete/5
+        // POST: PlanController/Delete/5
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> Delete(int id)
         {
             try
@@ -83,6 +89,7 @@ namespace NordeVik.Controllers
             }
             catch
             {
+                TempData["Error"] = "تعذر حذف الخطة.";
             }
             return RedirectToAction(nameof(Index));
         }

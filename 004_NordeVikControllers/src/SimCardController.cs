@@ -74,6 +74,8 @@ namespace NordeVik.Controllers
         public async Task<ActionResult> Edit(int id)
         {
             var simCard = await _simCardService.FindAsync(id);
+            if (simCard == null)
+                return NotFound();
             ViewBag.Plans = await GetPlans();
             return View(simCard.ToViewModel());
         }
@@ -102,7 +104,9 @@ namespace NordeVik.Controllers
             }
         }
 
-        // GET: SimCardController/Delete/5
+        // POST: SimCardController/Delete/5
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> Delete(int id)
         {
             try
@@ -111,6 +115,7 @@ namespace NordeVik.Controllers
             }
             catch (Exception)
             {
+                TempData["Error"] = "تعذر حذف الخط.";
             }
             return RedirectToAction(nameof(Index));
         }

@@ -40,8 +40,17 @@ namespace NordeVik.Tests
             Assert.Contains("<td>75.5</td>", list);
             Assert.DoesNotContain("أساسية", list);
 
-            await client.GetAsync("/Plan/Delete/1");
+            // A plain GET deletes nothing; the list's form does.
+            Assert.NotEqual(HttpStatusCode.Redirect, (await client.GetAsync("/Plan/Delete/1")).StatusCode);
+            Assert.Contains("ممتازة", await TestApp.GetPage(client, "/Plan"));
+            await TestApp.PostForm(client, "/Plan/Delete/1", new(), "/Plan");
             Assert.DoesNotContain("ممتازة", await TestApp.GetPage(client, "/Plan"));
+
+            // An edit that fails to save comes back with its values and a message.
+            var late = await TestApp.PostForm(client, "/Plan/Edit/1", new() { ["Name"] = "ذهبية", ["Amount"] = "10" }, "/Plan/Create");
+            body = await TestApp.Body(late);
+            Assert.Contains("تعذر حفظ الخطة.", body);
+            Assert.Contains("value=\"ذهبية\"", body);
         }
 
         [Fact]
@@ -90,7 +99,7 @@ namespace NordeVik.Tests
         }
 
         [Fact]
-        public async Task SimCardIsEditedAndDeleted()
+        public async Task SimCardIsEditedAndDeletedOnceNoClientHoldsIt()
         {
             using var app = new TestApp();
             var client = app.NewClient();
@@ -102,7 +111,17 @@ namespace NordeVik.Tests
             Assert.Equal(HttpStatusCode.Redirect, edited.StatusCode);
             Assert.Matches(@"<td>0199</td>\s*<td>ممتازة</td>\s*<td>موقوف ثلاثة أشهر</td>", await TestApp.GetPage(client, "/SimCard"));
 
-            await client.GetAsync("/SimCard/Delete/1");
+            // While a client holds the card, neither it nor its plan can go, and the list says so.
+            await TestApp.AddClient(client, "أحمد", "111", 1);
+            await TestApp.PostForm(client, "/Plan/Delete/2", new(), "/Plan");
+            Assert.Contains("تعذر حذف الخطة.", await TestApp.GetPage(client, "/Plan"));
+            Assert.NotEqual(HttpStatusCode.Redirect, (await client.GetAsync("/SimCard/Delete/1")).StatusCode);
+            await TestApp.PostForm(client, "/SimCard/Delete/1", new(), "/SimCard");
+            Assert.Contains("تعذر حذف الخط.", await TestApp.GetPage(client, "/SimCard"));
+            Assert.Single(await ListedNumbers(client, "/SimCard"));
+
+            await TestApp.PostForm(client, "/Client/Edit/1", new() { ["Name"] = "أحمد", ["IdentityNo"] = "111", ["SimCardId"] = "" });
+            await TestApp.PostForm(client, "/SimCard/Delete/1", new(), "/SimCard");
             Assert.Empty(await ListedNumbers(client, "/SimCard"));
         }
     }

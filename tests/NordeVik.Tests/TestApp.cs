@@ -44,11 +44,12 @@ namespace NordeVik.Tests
         }
 
         /// <summary>
-        /// Opens the form at url and posts the fields with its antiforgery token.
+        /// Opens the form at formUrl, or else at url, and posts the fields to url with its
+        /// antiforgery token.
         /// </summary>
-        public static async Task<HttpResponseMessage> PostForm(HttpClient client, string url, Dictionary<string, string> fields)
+        public static async Task<HttpResponseMessage> PostForm(HttpClient client, string url, Dictionary<string, string> fields, string formUrl = null)
         {
-            var form = await GetPage(client, url);
+            var form = await GetPage(client, formUrl ?? url);
             fields["__RequestVerificationToken"] = Regex.Match(form, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
             return await client.PostAsync(url, new FormUrlEncodedContent(fields));
         }
